@@ -1,0 +1,45 @@
+using System.Resources;
+using Xunit;
+
+namespace CommandInterfaceConexIOD.Tests
+{
+    /// <summary>
+    /// The paths that need no controller: refusals before anything is sent, and a port that
+    /// cannot be opened or was never opened.
+    /// </summary>
+    public class NoControllerTests
+    {
+        private readonly ConexIOD m_conex = new ConexIOD();
+        private readonly string m_error004 = new ResourceManager("Pelrevan.CONEXIOD.ResourceConexIOD",
+            typeof(ConexIOD).Assembly).GetString("Error_004");
+
+        [Fact]
+        public void WriteToInstrumentRefusesTextWithoutMnemonic()
+        {
+            string response = string.Empty;
+            Assert.Equal(ConexIOD.FAILURE, m_conex.WriteToInstrument("1xy?", ref response, 0));
+            // A sent command would leave the (empty) reply in response instead.
+            Assert.Equal(m_error004, response);
+        }
+
+        [Fact]
+        public void TBRefusesAddressZero()
+        {
+            Assert.Equal(ConexIOD.FAILURE, m_conex.TB(0, "@", out _, out string errstring));
+            Assert.Equal(m_error004, errstring);
+        }
+
+        [Fact]
+        public void OpenInstrumentFailsOnMissingPort()
+        {
+            Assert.Equal(ConexIOD.FAILURE, m_conex.OpenInstrument("/dev/no-such-port"));
+        }
+
+        [Fact]
+        public void QueryOnPortNeverOpenedFails()
+        {
+            Assert.Equal(ConexIOD.FAILURE, m_conex.CA_Get(1, out _, out string errstring));
+            Assert.Contains("Communication error", errstring);
+        }
+    }
+}
