@@ -1144,9 +1144,9 @@ namespace CommandInterfaceConexIOD
             responseString = responseString.Trim();
             errstring = checkReturnCodeAndResponse(commandString, returnCode, responseString);
 
-            // The split is done only on a clean reply. Otherwise the two-slot array stays as
-            // created.
-            string[] responseTable = new string[2];
+            // The split is done only on a clean reply. Otherwise the array stays empty and the
+            // error text already set is kept.
+            string[] responseTable = new string[0];
             if (returnCode == SUCCESS && string.IsNullOrEmpty(errstring))
             {
                 // For example "1RA1.2,3.4" splits into "1RA1.2" and "3.4". The first part loses
@@ -1162,7 +1162,7 @@ namespace CommandInterfaceConexIOD
                 decodeDoubleFromResponse(commandString, responseTable[0].Trim(), out RawAnalogInput1);
                 decodeDoubleFromResponse(commandString, responseTable[1].Trim(), out RawAnalogInput2);
             }
-            else
+            else if (string.IsNullOrEmpty(errstring))
             {
                 errstring = responseString;
             }
@@ -1228,7 +1228,7 @@ namespace CommandInterfaceConexIOD
 
             // Same layout as RA. For example "1RC4.6,10.2" gives "1RC4.6" and "10.2", and the
             // decode step strips up to the first 'C'.
-            string[] responseTable = new string[2];
+            string[] responseTable = new string[0];
             if (returnCode == SUCCESS && string.IsNullOrEmpty(errstring))
             {
                 responseTable = responseString.Split(',');
@@ -1240,7 +1240,7 @@ namespace CommandInterfaceConexIOD
                 decodeDoubleFromResponse(commandString, responseTable[0].Trim(), out CorrectedAnalogInput1);
                 decodeDoubleFromResponse(commandString, responseTable[1].Trim(), out CorrectedAnalogInput2);
             }
-            else
+            else if (string.IsNullOrEmpty(errstring))
             {
                 errstring = responseString;
             }

@@ -41,5 +41,14 @@ namespace CommandInterfaceConexIOD.Tests
             Assert.Equal(ConexIOD.FAILURE, m_conex.CA_Get(1, out _, out string errstring));
             Assert.Contains("Communication error", errstring);
         }
+
+        [Fact]
+        public void AnalogInputsOnPortNeverOpenedFail()
+        {
+            Assert.Equal(ConexIOD.FAILURE, m_conex.RA(1, out _, out _, out string raError));
+            Assert.Contains("Communication error", raError);
+            Assert.Equal(ConexIOD.FAILURE, m_conex.RC(1, out _, out _, out string rcError));
+            Assert.Contains("Communication error", rcError);
+        }
     }
 }
