@@ -1535,9 +1535,9 @@ namespace CommandInterfaceConexIOD
                         errorCode = GetTSError(errorString);
                     }
                     // A state is read only when at least 2 characters follow the error field.
-                    // Everything after the error field is returned as the state, unparsed.
+                    // Everything after the error field is mapped to its state text by GetTSState.
                     if (responseString.Length >= 6)
-                        controllerState = responseString.Substring(4, responseString.Length - 4);
+                        controllerState = GetTSState(responseString.Substring(4, responseString.Length - 4));
                 }
             }
             if (!string.IsNullOrEmpty(errstring))

@@ -128,7 +128,10 @@ namespace CommandInterfaceConexIOD.Tests
             m_controller.ErrorBits = "0101";
             Assert.Equal(ConexIOD.SUCCESS, m_conex.TS(1, out string errorCode, out string state, out _));
             Assert.Equal(m_resources.GetString("ControllerErrorD1") + "," + m_resources.GetString("ControllerErrorB1") + ",", errorCode);
-            Assert.Equal("32", state);
+            Assert.Equal(m_resources.GetString("ControllerState32"), state);
+            m_controller.State = "99";
+            Assert.Equal(ConexIOD.SUCCESS, m_conex.TS(1, out _, out string unlistedState, out _));
+            Assert.Equal(string.Empty, unlistedState);
             Assert.Equal(ConexIOD.SUCCESS, m_conex.TE(1, out string lastCommandError, out _));
             Assert.Equal("@", lastCommandError);
             Assert.Equal(ConexIOD.SUCCESS, m_conex.TB(1, "A", out string errorText, out _));
