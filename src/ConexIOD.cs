@@ -1722,9 +1722,10 @@ namespace CommandInterfaceConexIOD
                 return true;
             if (command.Contains(CMD_RC))
                 return true;
-            // RS alone counts only in text shorter than 4 characters. For example "1RS" passes but
-            // "12RS" does not pass here. RS## is handled by the next check.
-            if (command.Contains(CMD_RS) && command.Length < 4)
+            // RS alone counts only in text shorter than 5 characters, so an address of one or two
+            // digits fits. For example "12RS" passes but "1RS##" does not pass here. RS## is
+            // handled by the next check.
+            if (command.Contains(CMD_RS) && command.Length < 5)
                 return true; // RSxx and not RS## for RS485
             if (command.Contains(CMD_RS485))
                 return true;
