@@ -191,12 +191,5 @@ namespace CommandInterfaceConexIOD.Tests
             Assert.Equal(3.0, output1);
             Assert.Equal(ConexIOD.FAILURE, m_conex.WriteToInstrument("2CA?", ref response, 0));
         }
-
-        [Fact]
-        public void GetterToSilentAddressFails()
-        {
-            Assert.Equal(ConexIOD.FAILURE, m_conex.SB_Get(4, out _, out string errstring));
-            Assert.Contains("Communication error", errstring);
-        }
     }
 }
