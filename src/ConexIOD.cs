@@ -196,7 +196,7 @@ namespace CommandInterfaceConexIOD
                 if (IsOnlyWriteCommand(command))
                 {
                     int ret = m_COM.Write(command);
-                    if (ret != 0)
+                    if (ret != SUCCESS)
                         return FAILURE;
                     else
                         return SUCCESS;
