@@ -1434,7 +1434,7 @@ namespace CommandInterfaceConexIOD
             string commandString = string.Format("{0}{1}", controllerAddress.ToString(), CMD_TB);
             // The error number goes straight after the mnemonic with no separator, for example
             // "1TB" plus "12" sends "1TB12".
-            string actualCommand = commandString + inErrorCode.ToString().Trim();
+            string actualCommand = commandString + inErrorCode.Trim();
             string responseString = string.Empty;
             StringBuilder response = new StringBuilder();
 
