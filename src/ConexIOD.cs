@@ -135,8 +135,7 @@ namespace CommandInterfaceConexIOD
             // Open pass through unchanged.
             try
             {
-                int ret = m_COM.Open(strDeviceKey, USB_BAUDRATE);
-                return ret;
+                return m_COM.Open(strDeviceKey, USB_BAUDRATE);
             }
             catch (Exception e)
             {
@@ -155,8 +154,7 @@ namespace CommandInterfaceConexIOD
             // Same handling as Open: exceptions become FAILURE after logging.
             try
             {
-                int ret = m_COM.Close();
-                return ret;
+                return m_COM.Close();
             }
             catch (Exception e)
             {
@@ -1134,12 +1132,11 @@ namespace CommandInterfaceConexIOD
             RawAnalogInput2 = double.MinValue;
             //Build the command request
             string commandString = string.Format("{0}{1}", controllerAddress.ToString(), CMD_RA);
-            string actualCommand = commandString;
             // RA is a query-only command and is sent without "?".
             string responseString = string.Empty;
             StringBuilder response = new StringBuilder();
 
-            int returnCode = m_COM.Query(actualCommand, ref response);
+            int returnCode = m_COM.Query(commandString, ref response);
             responseString = response.ToString();
             responseString = responseString.Trim();
             errstring = checkReturnCodeAndResponse(commandString, returnCode, responseString);
@@ -1184,11 +1181,10 @@ namespace CommandInterfaceConexIOD
             DigitalInputs = int.MinValue;
             //Build the command request
             string commandString = string.Format("{0}{1}", controllerAddress.ToString(), CMD_RB);
-            string actualCommand = commandString;
             string responseString = string.Empty;
             StringBuilder response = new StringBuilder();
 
-            int returnCode = m_COM.Query(actualCommand, ref response);
+            int returnCode = m_COM.Query(commandString, ref response);
             responseString = response.ToString();
             responseString = responseString.Trim();
             errstring = checkReturnCodeAndResponse(commandString, returnCode, responseString);
@@ -1217,11 +1213,10 @@ namespace CommandInterfaceConexIOD
 
             //Build the command request
             string commandString = string.Format("{0}{1}", controllerAddress.ToString(), CMD_RC);
-            string actualCommand = commandString;
             string responseString = string.Empty;
             StringBuilder response = new StringBuilder();
 
-            int returnCode = m_COM.Query(actualCommand, ref response);
+            int returnCode = m_COM.Query(commandString, ref response);
             responseString = response.ToString();
             responseString = responseString.Trim();
             errstring = checkReturnCodeAndResponse(commandString, returnCode, responseString);
@@ -1467,11 +1462,10 @@ namespace CommandInterfaceConexIOD
             LastCommandError = string.Empty;
             //Build the command request
             string commandString = string.Format("{0}{1}", controllerAddress.ToString(), CMD_TE);
-            string actualCommand = commandString;
             string responseString = string.Empty;
             StringBuilder response = new StringBuilder();
 
-            int returnCode = m_COM.Query(actualCommand, ref response);
+            int returnCode = m_COM.Query(commandString, ref response);
             responseString = response.ToString();
             responseString = responseString.Trim();
             errstring = checkReturnCodeAndResponse(commandString, returnCode, responseString);
@@ -1558,11 +1552,10 @@ namespace CommandInterfaceConexIOD
 
             //Build the command request
             string commandString = string.Format("{0}{1}", controllerAddress.ToString(), CMD_VE);
-            string actualCommand = commandString;
             string responseString = string.Empty;
             StringBuilder response = new StringBuilder();
 
-            int returnCode = m_COM.Query(actualCommand, ref response);
+            int returnCode = m_COM.Query(commandString, ref response);
             responseString = response.ToString();
             responseString = responseString.Trim();
             errstring = checkReturnCodeAndResponse(commandString, returnCode, responseString);
@@ -1590,11 +1583,10 @@ namespace CommandInterfaceConexIOD
 
             //Build the command request
             string commandString = string.Format("{0}{1}", controllerAddress.ToString(), CMD_ZT);
-            string actualCommand = commandString;
             string responseString = string.Empty;
             StringBuilder response = new StringBuilder();
 
-            int returnCode = m_COM.Query(actualCommand, ref response);
+            int returnCode = m_COM.Query(commandString, ref response);
             responseString = response.ToString();
             responseString = responseString.Trim();
             // ZT checks only the port return code, not the echo, because its reply is a list of
