@@ -1986,12 +1986,12 @@ namespace CommandInterfaceConexIOD
         private int[,] ConvertStringToBitArray(string s)
         {
             int[,] binary_array = new int[s.Length, 8];
-            for (int num = 0; num < s.Length; num++)
+            for (int charcounter = 0; charcounter < s.Length; charcounter++)
             {
-                int ch = s[num];
+                int ch = s[charcounter];
                 for (int bitcounter = 0; bitcounter < 8; bitcounter++)
                 {
-                    binary_array[num, bitcounter] = ch % 2;
+                    binary_array[charcounter, bitcounter] = ch % 2;
                     ch = ch / 2;
                 }
             }
