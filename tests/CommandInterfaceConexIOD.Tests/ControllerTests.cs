@@ -8,10 +8,10 @@ using Xunit;
 namespace CommandInterfaceConexIOD.Tests
 {
     /// <summary>
-    /// One test per job of JOBS.md, each through ConexIOD, VCPWrap and a pseudo-terminal to the
-    /// controller stand-in, then the branches that the jobs rest on.
+    /// Each group of controller commands through ConexIOD, VCPWrap and a pseudo-terminal to the
+    /// controller stand-in, then the branches that they rest on.
     /// </summary>
-    public class JobTests : IDisposable
+    public class ControllerTests : IDisposable
     {
         private delegate int SetDouble(int controllerAddress, double value, out string errstring);
         private delegate int GetDouble(int controllerAddress, out double value, out string errstring);
@@ -22,7 +22,7 @@ namespace CommandInterfaceConexIOD.Tests
             typeof(ConexIOD).Assembly);
         private readonly int m_openResult;
 
-        public JobTests()
+        public ControllerTests()
         {
             m_openResult = m_conex.OpenInstrument(m_controller.PortName);
         }
@@ -34,7 +34,7 @@ namespace CommandInterfaceConexIOD.Tests
         }
 
         [Fact]
-        public void Job1OpenAndCloseThePort()
+        public void OpenAndCloseThePort()
         {
             Assert.NotNull(m_conex.GetDevices());
             Assert.Equal(ConexIOD.SUCCESS, m_openResult);
@@ -44,7 +44,7 @@ namespace CommandInterfaceConexIOD.Tests
         }
 
         [Fact]
-        public void Job2RawCommands()
+        public void RawCommands()
         {
             string response = string.Empty;
             Assert.Equal(ConexIOD.SUCCESS, m_conex.WriteToInstrument("1ca?", ref response, 0));
@@ -57,7 +57,7 @@ namespace CommandInterfaceConexIOD.Tests
         }
 
         [Fact]
-        public void Job3AnalogOutputs()
+        public void AnalogOutputs()
         {
             Assert.Equal(ConexIOD.SUCCESS, m_conex.CA_Set(1, 2.5, out _));
             Assert.Equal(ConexIOD.SUCCESS, m_conex.CB_Set(1, 1.25, out _));
@@ -69,7 +69,7 @@ namespace CommandInterfaceConexIOD.Tests
         }
 
         [Fact]
-        public void Job4AnalogInputs()
+        public void AnalogInputs()
         {
             m_conex.CA_Set(1, 3.75, out _);
             m_conex.CB_Set(1, 0.5, out _);
@@ -81,7 +81,7 @@ namespace CommandInterfaceConexIOD.Tests
         }
 
         [Fact]
-        public void Job5DigitalInputsAndOutputs()
+        public void DigitalInputsAndOutputs()
         {
             Assert.Equal(ConexIOD.SUCCESS, m_conex.SB_Set(1, 170, out _));
             Assert.Equal(ConexIOD.SUCCESS, m_conex.SB_Get(1, out int outputs, out _));
@@ -90,7 +90,7 @@ namespace CommandInterfaceConexIOD.Tests
         }
 
         [Fact]
-        public void Job6CalibrationSettings()
+        public void CalibrationSettings()
         {
             var settings = new (SetDouble, GetDouble)[]
             {
@@ -111,7 +111,7 @@ namespace CommandInterfaceConexIOD.Tests
         }
 
         [Fact]
-        public void Job7ControllerSetup()
+        public void ControllerSetup()
         {
             Assert.Equal(ConexIOD.SUCCESS, m_conex.ID_Set(1, "LAB.BENCH1", out _));
             Assert.Equal(ConexIOD.SUCCESS, m_conex.PW_Set(1, 1, out _));
@@ -123,7 +123,7 @@ namespace CommandInterfaceConexIOD.Tests
         }
 
         [Fact]
-        public void Job8StatusAndDiagnostics()
+        public void StatusAndDiagnostics()
         {
             m_controller.ErrorBits = "0101";
             Assert.Equal(ConexIOD.SUCCESS, m_conex.TS(1, out string errorCode, out string state, out _));
@@ -141,7 +141,7 @@ namespace CommandInterfaceConexIOD.Tests
         }
 
         [Fact]
-        public void Job9AllSettings()
+        public void AllSettings()
         {
             m_conex.CA_Set(1, 1.5, out _);
             m_conex.ID_Set(1, "LAB.BENCH2", out _);
@@ -152,7 +152,7 @@ namespace CommandInterfaceConexIOD.Tests
         }
 
         [Fact]
-        public void Job10ResetAndRS485Test()
+        public void ResetAndRS485Test()
         {
             m_conex.CA_Set(1, 3.5, out _);
             Assert.Equal(ConexIOD.SUCCESS, m_conex.RS485(1, out _));
@@ -163,7 +163,7 @@ namespace CommandInterfaceConexIOD.Tests
         }
 
         [Fact]
-        public void Job11Logging()
+        public void Logging()
         {
             m_conex.ID_Set(1, "LOGGED.DEFAULT", out _);
             m_conex.ID_Get(1, out _, out _);
