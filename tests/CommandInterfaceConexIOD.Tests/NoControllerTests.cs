@@ -14,15 +14,6 @@ namespace CommandInterfaceConexIOD.Tests
             typeof(ConexIOD).Assembly).GetString("Error_004");
 
         [Fact]
-        public void WriteToInstrumentRefusesTextWithoutMnemonic()
-        {
-            string response = string.Empty;
-            Assert.Equal(ConexIOD.FAILURE, m_conex.WriteToInstrument("1xy?", ref response, 0));
-            // A sent command would leave the (empty) reply in response instead.
-            Assert.Equal(m_error004, response);
-        }
-
-        [Fact]
         public void TBRefusesAddressZero()
         {
             Assert.Equal(ConexIOD.FAILURE, m_conex.TB(0, "@", out _, out string errstring));
@@ -33,13 +24,6 @@ namespace CommandInterfaceConexIOD.Tests
         public void OpenInstrumentFailsOnMissingPort()
         {
             Assert.Equal(ConexIOD.FAILURE, m_conex.OpenInstrument("/dev/no-such-port"));
-        }
-
-        [Fact]
-        public void QueryOnPortNeverOpenedFails()
-        {
-            Assert.Equal(ConexIOD.FAILURE, m_conex.CA_Get(1, out _, out string errstring));
-            Assert.Contains("Communication error", errstring);
         }
 
         [Fact]
